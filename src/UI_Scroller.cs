@@ -17,14 +17,12 @@ public class UI_Scroller : MonoBehaviour
 	}
 
     /// <summary>
-    /// Maps the scrollbar value 0..1 to a content Y offset, e.g. min 0, max 800, value 0.25 gives
-    /// 200.
+    /// Maps the scrollbar value 0..1 to a content Y from the min to the max, e.g. min 100, max 900,
+    /// value 0.25 gives 300.
     /// </summary>
     public void ScrollingContent_Update(float value)
     {
-        // Only the span max minus min is used, so the offset starts at 0 rather than at the min
-        // value.
-        float posY = ((scrollingContent_PosYMax - scrollingContent_PosYMin)/100) * (value * 100);
+        float posY = scrollingContent_PosYMin + ((scrollingContent_PosYMax - scrollingContent_PosYMin)/100) * (value * 100);
 
         scrollingContent.anchoredPosition = new Vector2(scrollingContent.anchoredPosition.x, posY);
     }

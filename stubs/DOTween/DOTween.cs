@@ -109,7 +109,7 @@ namespace DG.Tweening
         static Tweener To<T>(Object target, float duration, Func<T> get, Action<T> set, Func<T, T, float, T> lerp, Func<T, T> end)
         {
             T from = default(T), to = default(T);
-            return DOTweenComponent.Add(target, duration, () => { from = get(); to = end(from); }, t => set(lerp(from, to, t)));
+            return DOTweenComponent.Add(target, duration, () => { from = get(); to = end(from); }, t => set(t == 1 ? to : lerp(from, to, t)));
         }
 
         static Tweener ToVector(Object target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 endValue)

@@ -26,7 +26,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList()) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); toDestroy.Clear();
             pendingScene = null; pendingLoad = null; building = 0;
-            Time.Reset(); Input.Clear(); PlayerPrefs.Reload(); Screen.Reset(); Application.Reset();
+            Time.Reset(); Input.Clear(); Debug.messages.Clear(); PlayerPrefs.Reload(); Screen.Reset(); Application.Reset();
             SceneManager.Reset();
             Vuforia.TrackerManager.Reset();
             AssetBundleManager.Reset();
