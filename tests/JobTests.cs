@@ -280,15 +280,19 @@ public class JobTests : Harness
         Transform floater = Find("Floater").transform, turner = Find("Turner").transform;
         float turn = turner.localEulerAngles.z;
         Vector3[] positions = new Vector3[250];
-        float[] scales = new float[250], greens = new float[250];
+        float[] scales = new float[250], greens = new float[250], facing = new float[250];
         for (int i = 0; i < positions.Length; i++)
         {
             Engine.RunFrame();
             positions[i] = floater.position;
             scales[i] = floater.localScale.x;
             greens[i] = floater.GetComponent<SpriteRenderer>().color.g;
-            if (positions[i].y < 0.1f && positions[i].x > 1 && positions[i].x < 2) Assert.True(floater.forward.x > 0.9f);
+            facing[i] = floater.forward.x;
         }
+        // Along the first leg of its path, towards F1, it faces along the path.
+        int[] firstLeg = Enumerable.Range(0, 250).Where(i => positions[i].y < 0.1f && positions[i].x > 1 && positions[i].x < 2).ToArray();
+        Assert.NotEmpty(firstLeg);
+        Assert.All(firstLeg, i => Assert.True(facing[i] > 0.9f));
         foreach (Transform point in Find("FloatPath").transform)
             Assert.True(positions.Min(p => Vector3.Distance(p, point.position)) < 0.05f);
         Assert.InRange(scales.Max(), 1.24f, 1.26f);
