@@ -107,7 +107,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo f)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+            return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
         }
 
         static bool IsSerializableClass(Type t)
@@ -148,7 +148,7 @@ namespace UnityEngine
 
         #region Instantiate
 
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
+        internal static T Clone<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -160,8 +160,8 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component).ToList())
                 foreach (FieldInfo f in CopiedFields(pair.Key.GetType()))
                     f.SetValue(pair.Value, CopyValue(f.GetValue(pair.Key), map, IsSerialized(f)));
-            if (position.HasValue) copy.transform.position = position.Value;
-            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             Wake(copy);
             return (T)map[original];
         }

@@ -46,10 +46,6 @@ namespace UnityEngine
             return (Object[])array;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-        public static T Instantiate<T>(T original) where T : Object { return Engine.Clone(original, null, null); }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Engine.Clone(original, position, rotation);
@@ -63,8 +59,6 @@ namespace UnityEngine
         internal bool persistent;
         internal bool isAsset;
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -173,7 +167,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
     }
 
     public class Transform : Component, IEnumerable
@@ -186,8 +179,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
