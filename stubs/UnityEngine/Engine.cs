@@ -173,6 +173,9 @@ namespace UnityEngine
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.SetParent(parent, false);
+            copy.transform.localPosition = source.transform.localPosition;
+            copy.transform.localRotation = source.transform.localRotation;
+            copy.transform.localScale = source.transform.localScale;
             foreach (Component c in source.components.Skip(1))
             {
                 Component n = (Component)Activator.CreateInstance(c.GetType(), true);
@@ -187,7 +190,7 @@ namespace UnityEngine
 
         static IEnumerable<FieldInfo> CopiedFields(Type type)
         {
-            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly) yield return f;
         }
