@@ -17,15 +17,13 @@ namespace UnityEngine
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int building;
-        internal static string pendingScene;
-        internal static AsyncOperation pendingLoad;
 
         /// <summary>Forgets every object, coroutine, input and saved state held in memory.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects.ToList()) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); toDestroy.Clear();
-            pendingScene = null; pendingLoad = null; building = 0;
+            building = 0;
             Time.Reset(); Input.Clear(); Debug.messages.Clear(); PlayerPrefs.Reload(); Screen.Reset(); Application.Reset();
             SceneManager.Reset();
             Vuforia.TrackerManager.Reset();
@@ -41,7 +39,7 @@ namespace UnityEngine
         }
 
         /// <summary>Builds objects without waking them, then wakes them all, as a scene loads.</summary>
-        public static void Build(Action build)
+        internal static void Build(Action build)
         {
             building++;
             try { build(); }

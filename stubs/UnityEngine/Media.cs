@@ -186,10 +186,10 @@ namespace UnityEngine
             foreach (Collider2D c in Object.FindObjectsOfType(typeof(Collider2D)).Cast<Collider2D>().Where(c => c.enabled))
             {
                 Vector3 half = c.transform.lossyScale * 0.5f;
-                float? d = Physics.HitBox(ray, c.transform.position, new Vector3(Math.Abs(half.x), Math.Abs(half.y), float.MaxValue / 4));
-                if (d.HasValue && Vector3.Dot(c.transform.position - ray.origin, ray.direction) < best)
+                float distance = Vector3.Dot(c.transform.position - ray.origin, ray.direction);
+                if (Physics.HitBox(ray, c.transform.position, new Vector3(Math.Abs(half.x), Math.Abs(half.y), float.MaxValue / 4)).HasValue && distance < best)
                 {
-                    best = Vector3.Dot(c.transform.position - ray.origin, ray.direction);
+                    best = distance;
                     hit = new RaycastHit2D { collider = c };
                 }
             }

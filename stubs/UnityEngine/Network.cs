@@ -113,6 +113,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal int frames;
+        internal string sceneName;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
     }
@@ -132,43 +133,42 @@ namespace UnityEngine.SceneManagement
     {
         const int AsyncFrames = 4;
         internal static Scene activeScene;
+        static string pendingScene;
+        static AsyncOperation pendingLoad;
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return activeScene; }
 
-        public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
+        public static void LoadScene(string sceneName) { pendingScene = sceneName; }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            Engine.pendingScene = null;
-            Engine.pendingLoad = new AsyncOperation();
-            pendingName = sceneName;
-            return Engine.pendingLoad;
+            pendingScene = null;
+            pendingLoad = new AsyncOperation { sceneName = sceneName };
+            return pendingLoad;
         }
-
-        static string pendingName;
 
         internal static void Tick()
         {
-            if (Engine.pendingScene != null)
+            if (pendingScene != null)
             {
-                string name = Engine.pendingScene;
-                Engine.pendingScene = null;
+                string name = pendingScene;
+                pendingScene = null;
                 Engine.LoadNow(name);
             }
-            AsyncOperation op = Engine.pendingLoad;
+            AsyncOperation op = pendingLoad;
             if (op == null) return;
             op.frames++;
             op.progress = Math.Min(0.9f, op.frames * 0.9f / AsyncFrames);
             if (op.frames <= AsyncFrames) return;
-            Engine.pendingLoad = null;
-            Engine.LoadNow(pendingName);
+            pendingLoad = null;
+            Engine.LoadNow(op.sceneName);
             op.progress = 1;
             op.isDone = true;
         }
 
         internal static void RaiseLoaded() { sceneLoaded?.Invoke(activeScene, LoadSceneMode.Single); }
 
-        internal static void Reset() { activeScene = new Scene(); sceneLoaded = null; }
+        internal static void Reset() { activeScene = new Scene(); sceneLoaded = null; pendingScene = null; pendingLoad = null; }
     }
 }
