@@ -101,7 +101,7 @@ public class Player
 
     static void Show(Transform t, int depth, StringBuilder text)
     {
-        text.Append(new string(' ', depth * 2)).Append(t.name).Append(' ').Append(t is RectTransform r ? r.anchoredPosition.ToString() : t.position.ToString());
+        text.Append(new string(' ', depth * 2)).Append(t.name).Append(' ').Append(t is RectTransform r ? r.anchoredPosition + " size=" + r.sizeDelta + " scale=" + r.localScale : t.position.ToString());
         foreach (Component c in t.GetComponents<Component>())
         {
             switch (c)

@@ -128,7 +128,6 @@ public static class Scenes
         ui.ui_AppIcons_InitialPos = (RectTransform)Ui("AppIcons_InitialPos", canvas, -332, 300).transform;
         GameObject icon = Engine.Prefab("AppIcon", typeof(Image), typeof(AudioSource), typeof(AspV_AppIcon_Script), typeof(AspV_UI_Button_Script));
         ((RectTransform)icon.transform).sizeDelta = new Vector2(260, 260);
-        icon.GetComponent<Image>().color = new Color(1, 1, 1, 0);
         icon.GetComponent<AspV_AppIcon_Script>().audioClip = Clip("Click", 0.2f);
         icon.GetComponent<AspV_UI_Button_Script>().buttonType = AspV_UI_Button_Script.buttonTypes.AppPopup_Open;
         ui.ui_AppIcons_Prefab = (RectTransform)icon.transform;

@@ -519,7 +519,6 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
             // This does not stop the coroutine; yield return false only waits one frame.
             yield return false;
         }
-        else
         {
 
             // We wait until we're sure that galleries have been setup
@@ -672,8 +671,6 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
 
             Debug.Log("app Gallery Count:  " + appGalleries.Count + " | Internet Available:  " + internetAvailable);
 
-            // Here internetAvailable is true, because the offline case took the branch at the top,
-            // so this message cannot appear from this path.
             if (appGalleries.Count <= 0 && internetAvailable == false)
             {
                 Debug.LogError("ERROR:  Cannot reach server and galleries have not been downloaded previously.  Please connect to the internet and try again.");

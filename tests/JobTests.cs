@@ -67,10 +67,17 @@ public class JobTests : Harness
         Assert.False(manager.internetAvailable);
         Assert.Equal("mirabex2016", manager.aspectInfo_FeaturedApp);
         Assert.True(manager.ui_InitialInternetErrorMessage.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType(typeof(AspV_AppIcon_Script)));
 
+        // After an online run, the menu is built from the cache.
         Menu();
         Menu(Offline);
-        Assert.Equal("reef", Get<AspV_BundleManager_Script>("BundleManager").aspectInfo_FeaturedApp);
+        manager = Get<AspV_BundleManager_Script>("BundleManager");
+        Assert.True(manager.ui_InitialInternetErrorMessage.activeSelf);
+        Assert.Equal("reef", manager.aspectInfo_FeaturedApp);
+        Assert.Equal(2, Object.FindObjectsOfType(typeof(AspV_AppIcon_Script)).Length);
+        Assert.Equal(new Vector2(0, 300), manager.appGalleries[1].rectTransform.anchoredPosition);
+        Assert.Equal("Coral Reef", manager.ui_Controller.ui_Popup_Featured.textTitle.text);
     }
 
     [Fact]
@@ -93,6 +100,7 @@ public class JobTests : Harness
         Do("run 2.5");
         Assert.False(ui.ui_IntroLoading_Screen.gameObject.activeSelf);
         Assert.Equal(new Vector2(0, 300), ui.appGalleries[1].rectTransform.anchoredPosition);
+        Assert.All(ui.appGalleries, g => Assert.Equal(1f, g.image.color.a));
         Assert.DoesNotContain(Debug.messages, m => m.Contains("/bundles/"));
     }
 
