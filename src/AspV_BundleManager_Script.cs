@@ -411,7 +411,7 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
 
 
         // For checking if we've already downloaded our latest content, and have cached it locally
-        bool hasNewDate_DoesntExist = CheckFileDateExistence(lastModified, appGallery.name, filePath, aGFT.infoType.ToString(), true);
+        bool hasNewDate_DoesntExist = CheckFileDateExistence(lastModified, appGallery.name, filePath, aGFT.infoType.ToString(), false);
 
         // Only downloads when our content is new or missing, and we're not forced to read the cached data
         if (hasNewDate_DoesntExist == true && forceReadData == false)
@@ -421,15 +421,19 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
             byte[] wwwBytes = new byte[0];
 
 
-            // DownloadFile sets wwwBytes to null on failure, and File.WriteAllBytes throws on
-            // null, which ends this coroutine and the one that yielded it.
+            // DownloadFile sets wwwBytes to null on failure; the cached file and its stored date
+            // are then left as they were, so a later run tries again.
             yield return StartCoroutine(DownloadFile(bundleURL + suffix.ToLower(), filePath, (byte[] value) =>
             {
                 wwwBytes = value;
             }));
 
             // Our Icon is cached and known to our client's device.  Tell us it's there, by passing it back through 'result'.
-            File.WriteAllBytes(filePath, wwwBytes);
+            if (wwwBytes != null)
+            {
+                File.WriteAllBytes(filePath, wwwBytes);
+                PlayerPrefs.SetString(appGallery.name + "_dateTime_" + aGFT.infoType, DateTime.Parse(lastModified).ToString());
+            }
         }
         else if (hasNewDate_DoesntExist == false || forceReadData == true)
         {
@@ -439,7 +443,7 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
 
         // This rebuilds the same path as filePath, lowercasing each part separately; aGFT.filePath
         // is not lowercased in either version.
-        result(Application.persistentDataPath + aGFT.filePath + appGallery.name + "-" + GetPlatformString().ToLower() + "-" + aGFT.infoType.ToString().ToLower() + "." + aGFT.extension);
+        result(Application.persistentDataPath + aGFT.filePath + appGallery.name.ToLower() + "-" + GetPlatformString().ToLower() + "-" + aGFT.infoType.ToString().ToLower() + "." + aGFT.extension);
     }
 
     #endregion
@@ -725,6 +729,11 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
     /// </summary>
     void AppGallery_GetDescription(string path, AppGallery appGallery)
     {
+        // A description that failed to download leaves the title, description and website empty.
+        if (File.Exists(path) == false)
+        {
+            return;
+        }
 
         JSONObject our_JSON = new JSONObject(File.ReadAllText(path));
         List<JSONObject> get_info = our_JSON.GetField("text").list;
@@ -751,8 +760,11 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
             byte[] image_PNG = File.ReadAllBytes(filePath);
             textureMain.LoadImage(image_PNG);
             // LoadImage resizes the first texture to the PNG's size. The second texture is created
-            // at that size in RGBA32 with no mipmaps, and the image is decoded again into it.
-            textureMain = new Texture2D(textureMain.width, textureMain.height, TextureFormat.RGBA32, false);  // re-create the texture at the loaded size, so it's formatted correctly.
+            // at that size in RGBA32 with no mipmaps, the first is destroyed, and the image is
+            // decoded again into the second.
+            Texture2D textureSized = textureMain;
+            textureMain = new Texture2D(textureSized.width, textureSized.height, TextureFormat.RGBA32, false);  // re-create the texture at the loaded size, so it's formatted correctly.
+            Destroy(textureSized);
             textureMain.LoadImage(image_PNG);
         }
 

@@ -100,10 +100,9 @@ public class AspV_UI_Script : MonoBehaviour
 
         DeActivate_GameObject(ui_IntroScreen.gameObject);
 
-        // The fades run together, but the wait grows with the child count: 3 children with
-        // fadeOutTime 1 wait 3 seconds.
-        int waitFor = UI_FadeAllChildren(ui_IntroLoading_Screen, 0f, fadeOutTime);
-        yield return new WaitForSeconds(waitFor * fadeOutTime);
+        // The fades run together, so one fadeOutTime covers them all.
+        UI_FadeAllChildren(ui_IntroLoading_Screen, 0f, fadeOutTime);
+        yield return new WaitForSeconds(fadeOutTime);
 
         // Galleries are flagged ready only after the fade wait, and the loading screen is hidden
         // after that.

@@ -90,8 +90,9 @@ public class DataSet_Loader_Script : MonoBehaviour
                     dataSet_Loaded = true;
                     tracker.ActivateDataSet(dataSet);
                 }
-                else if (!dataSet.Load(dataSetPath, Vuforia.VuforiaUnity.StorageType.STORAGE_ABSOLUTE))
+                else
                 {
+                    Debug.LogError("DataSet Loader:  WARNING:  DataSet could not be loaded!  Check the file at 'dataSetPath'!");
                 }
             }
         }

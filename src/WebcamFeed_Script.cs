@@ -15,6 +15,15 @@ public class WebcamFeed_Script : MonoBehaviour
         Camera_Start();
     }
 
+    void OnDestroy()
+    {
+        // STOP THE CAMERA FEED, SO THE DEVICE IS RELEASED WHEN THE SCENE GOES
+        if (webcamFeed_Texture != null)
+        {
+            webcamFeed_Texture.Stop();
+        }
+    }
+
     private bool Camera_Start()
     {
         try

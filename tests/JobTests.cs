@@ -57,6 +57,21 @@ public class JobTests : Harness
         Menu();
         Assert.DoesNotContain(Debug.messages, m => m.Contains("/bundles/"));
         Assert.Equal(2, Get<AspV_BundleManager_Script>("BundleManager").appGalleries.Count);
+
+        // Failed downloads (a newer reef window, a forest description missing here) keep the
+        // cached file and its date, and the menu still shows.
+        File.Delete(Path.Combine(Data, "Descriptions/forest-android-description.json"));
+        Menu(CopyServer(dir =>
+        {
+            File.Delete(Path.Combine(dir, "bundles/reef/reef-android-window.png"));
+            File.Delete(Path.Combine(dir, "bundles/forest/forest-android-description.json"));
+            string list = Path.Combine(dir, "galleries/Android");
+            File.WriteAllText(list, File.ReadAllText(list).Replace("\"Window\": \"2026-11-02", "\"Window\": \"2026-12-02"));
+        }));
+        manager = Get<AspV_BundleManager_Script>("BundleManager");
+        Assert.Equal(System.DateTime.Parse("2026-11-02 10:00:00").ToString(), PlayerPrefs.GetString("reef_dateTime_Window"));
+        Assert.False(manager.ui_ContentLoadingPopup.activeSelf);
+        Assert.Equal(2, Object.FindObjectsOfType(typeof(AspV_AppIcon_Script)).Length);
     }
 
     [Fact]
@@ -96,8 +111,7 @@ public class JobTests : Harness
         Assert.Equal(new Vector3(0, 800, 0), ui.ui_AspectLogo.item.localPosition);
         Assert.Single(Object.FindObjectsOfType(typeof(LevelDetector)));
         Do("run 5.1");
-        Assert.Equal(0, Get<UnityEngine.UI.Image>("LoadingBG").color.a);
-        Do("run 2.5");
+        Assert.All(ui.ui_IntroLoading_Screen.GetComponentsInChildren<UnityEngine.UI.Image>(true), i => Assert.Equal(0, i.color.a));
         Assert.False(ui.ui_IntroLoading_Screen.gameObject.activeSelf);
         Assert.Equal(new Vector2(0, 300), ui.appGalleries[1].rectTransform.anchoredPosition);
         Assert.All(ui.appGalleries, g => Assert.Equal(1f, g.image.color.a));
@@ -234,6 +248,9 @@ public class JobTests : Harness
         Assert.Single(audio.played);
         Do("run 2", "tap Model", "run 2");
         Assert.Equal(2, audio.played.Count);
+        // A marker lost while a sound still plays leaves the model free for taps once found again.
+        Do("tap Model", "lose reef_marker", "see reef_marker", "run 2", "tap Model", "run 2");
+        Assert.Equal(4, audio.played.Count);
         Near(new Vector3(2, 2, 2), model.transform.localScale);
         Near(Vector3.zero, model.transform.localPosition);
 

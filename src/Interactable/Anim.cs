@@ -31,6 +31,12 @@ namespace Interactable
         {
 
         }
+
+        private void OnDisable()
+        {
+            // Deactivation stops UIE_WaitAndActivate, so the busy flag is cleared here.
+            isActive = false;
+        }
         #endregion
 
         #region UserInteractionEvent
@@ -80,8 +86,8 @@ namespace Interactable
             if (anim_Enabled)
             {
                 anim_Animator.StartPlayback();
-                // Deactivating stops this object's coroutines, so a pending clear of isActive does
-                // not run.
+                // Deactivating stops this object's coroutines; the OnDisable of SFX and Anim clear
+                // their busy flags instead.
                 gameObject.SetActive(false);
             }
         }

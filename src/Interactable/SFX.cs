@@ -34,6 +34,12 @@ namespace Interactable
             // This replaces any inspector value each time the object is enabled.
             audio_Source = transform.GetComponent<AudioSource>();
         }
+
+        private void OnDisable()
+        {
+            // Deactivation stops UIE_WaitAndActivate, so the busy flag is cleared here.
+            isActive = false;
+        }
         #endregion
         #region UserInteractionEvent
         public void UserInteractionEvent_SFX()

@@ -229,6 +229,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (!obj) return;
+            if (!(obj is GameObject) && !(obj is Component)) { obj.destroyed = true; return; }
             if (obj is Component c && !(obj is Transform))
             {
                 if (c is MonoBehaviour mb) StopCoroutines(mb, null);
@@ -238,6 +239,7 @@ namespace UnityEngine
             }
             GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
             if (go.activeInHierarchy) Disable(go);
+            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>()) if (mb.awoken) Send(mb, "OnDestroy");
             foreach (Transform child in go.transform) DestroyNow(child.gameObject);
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             foreach (Component component in go.components) component.destroyed = true;

@@ -92,6 +92,8 @@ namespace UnityEngine
             if (!deviceAvailable) throw new InvalidOperationException("No camera device found");
             isPlaying = true;
         }
+
+        public void Stop() { isPlaying = false; }
     }
 
     public class Renderer : Component
