@@ -486,8 +486,8 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
 
     #region cashed content reader method
     /// <summary>
-    /// Builds the cached path without any date check. File.ReadAllText throws if the file was never
-    /// downloaded, so offline use depends on an earlier run having cached every file type.
+    /// Builds the cached path without any date check. A file that was never downloaded is not
+    /// read; the description is then left empty and the image blank.
     /// </summary>
     string ReadFileData(AppGallery_FileType aGFT, AppGallery appGallery)
     {
@@ -496,7 +496,10 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
         string filePath = Application.persistentDataPath + aGFT.filePath + suffix;
 
         // Verify if our thing works.
-        File.ReadAllText(filePath);
+        if (File.Exists(filePath))
+        {
+            File.ReadAllText(filePath);
+        }
 
         return Application.persistentDataPath + aGFT.filePath + suffix;
     }

@@ -72,6 +72,8 @@ public class JobTests : Harness
         Assert.Equal(System.DateTime.Parse("2026-11-02 10:00:00").ToString(), PlayerPrefs.GetString("reef_dateTime_Window"));
         Assert.False(manager.ui_ContentLoadingPopup.activeSelf);
         Assert.Equal(2, Object.FindObjectsOfType(typeof(AspV_AppIcon_Script)).Length);
+        Menu(Offline);
+        Assert.Equal(2, Object.FindObjectsOfType(typeof(AspV_AppIcon_Script)).Length);
     }
 
     [Fact]
