@@ -318,8 +318,8 @@ public static class Scenes
     static void Motion()
     {
         Constants.Transformer spinner = new GameObject("Spinner").AddComponent<Constants.Transformer>();
-        spinner.axisY = new Constants.Transformer.AxisInfo { enabled = true, speed = 2, axis = Vector3.up };
-        spinner.axisZ = new Constants.Transformer.AxisInfo { enabled = true, speed = 1, inverted = true, axis = Vector3.forward };
+        spinner.axisY = new Constants.Transformer.AxisInfo { enabled = true, speed = 2, localSpace = true, axis = Vector3.up };
+        spinner.axisZ = new Constants.Transformer.AxisInfo { enabled = true, speed = 1, inverted = true, localSpace = true, axis = Vector3.forward };
 
         GameObject floater = new GameObject("Floater", typeof(SpriteRenderer));
         Transform floatPath = new GameObject("FloatPath").transform;

@@ -41,13 +41,14 @@ namespace Constants
             if (!axisInfo.inverted)
             {
                 // There is no deltaTime here, so speed is degrees per frame: axis (0,1,0) with
-                // speed 2 turns 120 degrees a second at 60 fps. Rotate defaults to local space.
-                transform.Rotate(axisInfo.axis * axisInfo.speed);
+                // speed 2 turns 120 degrees a second at 60 fps. It turns about the local axes when
+                // localSpace is set, else about the world's.
+                transform.Rotate(axisInfo.axis * axisInfo.speed, axisInfo.localSpace ? Space.Self : Space.World);
             }
             else if (axisInfo.inverted)
             {
                 // Negating the axis reverses the spin at the same speed.
-                transform.Rotate(-axisInfo.axis * axisInfo.speed);
+                transform.Rotate(-axisInfo.axis * axisInfo.speed, axisInfo.localSpace ? Space.Self : Space.World);
             }
         }
         #endregion

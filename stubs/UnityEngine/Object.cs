@@ -169,6 +169,8 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
     }
 
+    public enum Space { World, Self }
+
     public class Transform : Component, IEnumerable
     {
         private Transform parentTransform;
@@ -229,8 +231,12 @@ namespace UnityEngine
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        /// <summary>Turns by the euler angles, in local space as Unity's default.</summary>
-        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+        /// <summary>Turns by the euler angles about the local axes (Space.Self) or the world's.</summary>
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
+            else rotation = Quaternion.Euler(eulers) * rotation;
+        }
 
         public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
