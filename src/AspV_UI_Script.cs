@@ -173,7 +173,7 @@ public class AspV_UI_Script : MonoBehaviour
         {
             // With worldPositionStays false, posX/posY end up as the icon's local position inside
             // ui_AppIcons_Parent.
-            appG.rectTransform = (RectTransform)Instantiate(ui_AppIcons_Prefab, new Vector3(posX, posY, 0), Quaternion.identity);
+            appG.rectTransform = Instantiate(ui_AppIcons_Prefab, new Vector3(posX, posY, 0), Quaternion.identity);
             appG.image = appG.rectTransform.GetComponent<Image>();
             appG.image.sprite = appG.thumbnail;
             appG.rectTransform.SetParent(ui_AppIcons_Parent, false);

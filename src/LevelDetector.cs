@@ -23,8 +23,8 @@ public class LevelDetector : MonoBehaviour
     void Awake()
     {
         // ASSIGN THE REFERECES
-        ui_Controller = GameObject.Find("UICamera").GetComponent(typeof(AspV_UI_Script)) as AspV_UI_Script;
-        bundleManager = GameObject.Find("BundleManager").GetComponent(typeof(AspV_BundleManager_Script)) as AspV_BundleManager_Script;
+        ui_Controller = GameObject.Find("UICamera").GetComponent<AspV_UI_Script>();
+        bundleManager = GameObject.Find("BundleManager").GetComponent<AspV_BundleManager_Script>();
 
         InstantiateController();
     }

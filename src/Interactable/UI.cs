@@ -51,7 +51,7 @@ namespace Interactable
             }
 
             // ASSIGN UI SPRITE RENDERER
-            uiSpriteRenderer = GetComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+            uiSpriteRenderer = GetComponent<SpriteRenderer>();
         }
 
         #endregion

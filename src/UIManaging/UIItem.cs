@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -44,17 +43,13 @@ namespace UIManaging
         void AssignOrientationInfo(AspectRatio aspectRatio)
         {
             // CAST FIELD FROM REFLECTION
-            var o = Convert.ChangeType(
-              aspectRatio.GetType().GetField(ui_ItemType.ToString()).GetValue(aspectRatio),  // Fetch and convert the value at runtime
-              typeof(UIItem_Positioning)
-              );
+            UIItem_Positioning positioning = (UIItem_Positioning)aspectRatio.GetType().GetField(ui_ItemType.ToString()).GetValue(aspectRatio);
 
             // ASSIGN VALUES
-            UIItem_Positioning reff = (UIItem_Positioning)o;
-            portrait_Position = reff.portrait_Position;
-            portrait_Scale = reff.portrait_Scale;
-            landscape_Position = reff.landscape_Position;
-            landscape_Scale = reff.landscape_Scale;
+            portrait_Position = positioning.portrait_Position;
+            portrait_Scale = positioning.portrait_Scale;
+            landscape_Position = positioning.landscape_Position;
+            landscape_Scale = positioning.landscape_Scale;
         }
 
         // RUNS WHEN THE SCREEN ORIENTATION CHANGES [STARTUP/SWITCH] FROM [LANDSCAPE/PORTRAIT]

@@ -52,8 +52,8 @@ namespace UIManaging
         void DetectAspectRatio()
         {
             //Get and convert screen width and height values
-            float screen_Width = float.Parse(Screen.width.ToString());
-            float screen_Height = float.Parse(Screen.height.ToString());
+            float screen_Width = Screen.width;
+            float screen_Height = Screen.height;
 
             float value = 0;
 
