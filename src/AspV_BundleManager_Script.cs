@@ -178,8 +178,6 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
             using (WWW www = new WWW(infoServer))
             {
 
-                float elapsedTime = 0;
-
                 // Unlike DownloadFile, this wait has no timeout, so a stalled request holds up
                 // LoadGalleries until WWW finishes or fails.
                 while (!www.isDone)
@@ -530,7 +528,6 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
 
             // We wait until we're sure that galleries have been setup
             // before proceeding.
-            string[] parser = new string[] { };
             // Blocks until something else sets appGalleries_SetupReady; if that never happens,
             // this coroutine never continues.
             while (appGalleries_SetupReady == false)
@@ -612,8 +609,6 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
                     appGallery.name = galleryDescriptor.Name.Split(new string[] { "-", GetPlatformString(), ".unity3d" }, StringSplitOptions.RemoveEmptyEntries)[0];
 
                     appGallery.size = galleryDescriptor.SizeMB;
-
-                    string bundleURL = bundleServer + appGallery.name + "/";
 
                     //'aGFT' == 'AppGalleryFileType'
                     //  We parse through our appGallery FileTypes and pull out the data we need:  json | png
@@ -798,8 +793,7 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
     string GetPlatformString()
     {
 
-        string path = System.Enum.GetName(typeof(RuntimePlatform), Application.platform);
-        return path;
+        return System.Enum.GetName(typeof(RuntimePlatform), Application.platform);
     }
 
     #endregion
@@ -1099,8 +1093,7 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
     string GetPlatformBundleName(string sceneName)
     {
         // Example: sceneName foo on Android gives "foo-android.unity3d".
-        string path = String.Format(bundleFormat, sceneName, GetPlatformString().ToLower());
-        return path;
+        return String.Format(bundleFormat, sceneName, GetPlatformString().ToLower());
     }
 
     // METHOD IS USED TO COMPARE LOCAL AND SERVER VERSION NUMBERS

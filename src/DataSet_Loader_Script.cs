@@ -58,11 +58,10 @@ public class DataSet_Loader_Script : MonoBehaviour
         dataSetPath = Application.persistentDataPath + "/" + SceneManager.GetActiveScene().name + ".xml";
         Debug.Log("DSPath:  " + dataSetPath);
 
-        ObjectTracker tracker = null;
         while (TrackerManager.Instance.GetTracker<ObjectTracker>() == null)
             yield return new WaitForEndOfFrame();
 
-        tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
+        ObjectTracker tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
 
         // CHCECK FOR ANY EXISTING ACTIVE DATA SETS
         List<DataSet> dataSetList = Vuforia_CheckActiveDataSets(tracker);

@@ -53,7 +53,7 @@ public class UI_Button_Script : MonoBehaviour, IPointerDownHandler
             // Grows the size by a quarter. For example, 100x40 becomes 125x50 and yoyos back
             // forever.
             Vector2 attractSize = rectTransform.sizeDelta + (rectTransform.sizeDelta / 4);
-            rectTransform.DOSizeDelta(new Vector2(attractSize.x, attractSize.y), 0.52f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutQuad);
+            rectTransform.DOSizeDelta(attractSize, 0.52f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutQuad);
         }
     }
 
