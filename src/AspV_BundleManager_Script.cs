@@ -798,12 +798,10 @@ public partial class AspV_BundleManager_Script : MonoBehaviour {
 
     #endregion
 
-    private IEnumerator TEST(string url)
+    private IEnumerator LogContentLength(string url)
     {
 
-        WWW www;
-
-        www = new WWW(url);
+        WWW www = new WWW(url);
 
         yield return www;
 
